@@ -77,6 +77,70 @@ namespace MotionIntegrator
             progress.Hide();
         }
 
+        /// <summary>
+        /// 基本ボーンの名前に親・子・捩りの文字を付けた多段ボーンを探す
+        /// </summary>
+        private void AnalyzeBones()
+        {
+            bones.Clear();
+            mainPanel.Controls.Clear();
+
+            if (vmdData != null)
+            {
+                Dictionary<string, BoneChain> chains = new Dictionary<string, BoneChain>();
+                HashSet<string> tiers = new HashSet<string>();
+                TextBox[] torsionLetters = torsionCheckBox.Checked
+                    ? new TextBox[] { torsionTextBox01, torsionTextBox02 } : new TextBox[0];
+
+                foreach (string name in vmdData.MotionData.Keys)
+                {
+                    BoneChain bone = new BoneChain(name);
+                    AddTiers(bone.parent, tiers, name, pLetterTextBox01, pLetterTextBox02, pLetterTextBox03, pLetterTextBox04);
+                    AddTiers(bone.child, tiers, name, cLetterTextBox01, cLetterTextBox02, cLetterTextBox03, cLetterTextBox04);
+                    AddTiers(bone.torsion, tiers, name, torsionLetters);
+                    if (bone.parent.Count + bone.child.Count + bone.torsion.Count > 0)
+                    {
+                        chains[name] = bone;
+                    }
+                }
+
+                foreach (var bone in chains.Values)
+                {
+                    if (tiers.Contains(bone.Name))
+                    {
+                        continue;
+                    }
+                    bones[bone.Name] = bone;
+                    foreach (var list in new[] { bone.parent, bone.child, bone.torsion })
+                    {
+                        foreach (var tier in list)
+                        {
+                            CheckBox check = new CheckBox();
+                            check.AutoSize = true;
+                            check.Location = new System.Drawing.Point(8, 8 + mainPanel.Controls.Count * 24);
+                            check.Text = tier.Name;
+                            check.Checked = true;
+                            check.CheckedChanged += check_CheckedChanged;
+                            mainPanel.Controls.Add(check);
+                        }
+                    }
+                }
+            }
+            check_CheckedChanged(this, EventArgs.Empty);
+        }
+
+        private void AddTiers(List<BoneChain> list, HashSet<string> tiers, string name, params TextBox[] letters)
+        {
+            foreach (TextBox letter in letters)
+            {
+                if (letter.Text != "" && vmdData.MotionData.ContainsKey(name + letter.Text))
+                {
+                    list.Add(new BoneChain(name + letter.Text));
+                    tiers.Add(name + letter.Text);
+                }
+            }
+        }
+
         private void check_CheckedChanged(object sender, EventArgs e)
         {
             foreach (var control in mainPanel.Controls)
@@ -398,6 +462,31 @@ namespace MotionIntegrator
                 return right;
             }
         }
+
+        /// <summary>
+        /// 補間曲線を t で2つに分け、それぞれを 0～127 の枠に戻す
+        /// </summary>
+        private void DevideBezier(BezierPoints curve, float t, out BezierPoints left, out BezierPoints right)
+        {
+            Vector2 p0 = new Vector2(0, 0), p3 = new Vector2(127, 127);
+            Vector2 p01 = Lerp(p0, curve.P1, t), p12 = Lerp(curve.P1, curve.P2, t), p23 = Lerp(curve.P2, p3, t);
+            Vector2 p012 = Lerp(p01, p12, t), p123 = Lerp(p12, p23, t);
+            Vector2 p = Lerp(p012, p123, t);
+
+            left = new BezierPoints { P1 = Scale(p01, p0, p), P2 = Scale(p012, p0, p) };
+            right = new BezierPoints { P1 = Scale(p123, p, p3), P2 = Scale(p23, p, p3) };
+        }
+
+        private static Vector2 Lerp(Vector2 a, Vector2 b, float t)
+        {
+            return new Vector2(a.X + (b.X - a.X) * t, a.Y + (b.Y - a.Y) * t);
+        }
+
+        private static Vector2 Scale(Vector2 v, Vector2 from, Vector2 to)
+        {
+            return new Vector2((v.X - from.X) * 127 / (to.X - from.X), (v.Y - from.Y) * 127 / (to.Y - from.Y));
+        }
+
         private void integrateToolStripButton_Click(object sender, EventArgs e)
         {
             if (vmdSaveFileDialog.ShowDialog(this) == DialogResult.OK)
@@ -617,6 +706,49 @@ namespace MotionIntegrator
                     Properties.Resources.ErrorCaption, MessageBoxButtons.OK,
                      MessageBoxIcon.Exclamation);
             }
+        }
+
+        #endregion
+
+        #region SaveSettings メソッド
+
+        /// <summary>
+        /// 設定を保存する
+        /// </summary>
+        private void SaveSettings()
+        {
+            XmlDocument doc = new XmlDocument();
+            doc.AppendChild(doc.CreateXmlDeclaration("1.0", "utf-8", null));
+            XmlElement settings = doc.CreateElement("Settings");
+            doc.AppendChild(settings);
+
+            settings.AppendChild(CreateLettersElement(doc, "ParentLetters",
+                pLetterTextBox01, pLetterTextBox02, pLetterTextBox03, pLetterTextBox04));
+            settings.AppendChild(CreateLettersElement(doc, "ChildLetters",
+                cLetterTextBox01, cLetterTextBox02, cLetterTextBox03, cLetterTextBox04));
+
+            XmlElement torsion = CreateLettersElement(doc, "TorsionnLetters", torsionTextBox01, torsionTextBox02);
+            torsion.SetAttribute("Enabled", torsionCheckBox.Checked.ToString());
+            settings.AppendChild(torsion);
+
+            XmlElement fillAllFrame = doc.CreateElement("FillAllFrame");
+            fillAllFrame.InnerText = fillAllFrameCheckBox.Checked.ToString();
+            settings.AppendChild(fillAllFrame);
+
+            doc.Save("Settings.xml");
+        }
+
+        private XmlElement CreateLettersElement(XmlDocument doc, string name, params TextBox[] letters)
+        {
+            XmlElement element = doc.CreateElement(name);
+            for (int i = 0; i < letters.Length; i++)
+            {
+                XmlElement letter = doc.CreateElement("Letter");
+                letter.SetAttribute("No", i.ToString());
+                letter.InnerText = letters[i].Text;
+                element.AppendChild(letter);
+            }
+            return element;
         }
 
         #endregion
