@@ -71,10 +71,12 @@ namespace MotionIntegrator
 
         private void OpenVmdFile(string vmdfile)
         {
-            ProgressDialog progress = new ProgressDialog();
-            vmdData = VmdFile.OpenVmdFile(vmdfile, progress);
-            AnalyzeBones();
-            progress.Hide();
+            using (ProgressDialog progress = new ProgressDialog())
+            {
+                vmdData = VmdFile.OpenVmdFile(vmdfile, progress);
+                AnalyzeBones();
+                progress.Hide();
+            }
         }
 
         /// <summary>
@@ -492,10 +494,12 @@ namespace MotionIntegrator
             if (vmdSaveFileDialog.ShowDialog(this) == DialogResult.OK)
             {
                 IntegrateBones();
-                ProgressDialog progress = new ProgressDialog();
-                VmdFile.SaveVmdFile(vmdSaveFileDialog.FileName, vmdData,
-                    (fillAllFrameCheckBox.Checked), progress);
-                progress.Hide();
+                using (ProgressDialog progress = new ProgressDialog())
+                {
+                    VmdFile.SaveVmdFile(vmdSaveFileDialog.FileName, vmdData,
+                        (fillAllFrameCheckBox.Checked), progress);
+                    progress.Hide();
+                }
 
                 bones.Clear();
                 mainPanel.Controls.Clear();
@@ -912,8 +916,10 @@ namespace MotionIntegrator
 
         private void aboutToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            AboutBox aboutBox = new AboutBox();
-            aboutBox.ShowDialog(this);
+            using (AboutBox aboutBox = new AboutBox())
+            {
+                aboutBox.ShowDialog(this);
+            }
         }
 
         private void exitToolStripMenuItem_Click(object sender, EventArgs e)
