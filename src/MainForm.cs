@@ -188,16 +188,16 @@ namespace MotionIntegrator
                 #region integrate
                 List<MotionFrameData> buffer = null;
 
-                List<string> temp = new List<string>(vmdData.MotionData.Count);
+                List<string> keys = new List<string>(vmdData.MotionData.Count);
 
                 foreach (string key in vmdData.MotionData.Keys)
                 {
-                    temp.Add(key);
+                    keys.Add(key);
                 }
 
-                for (int i = 0; i < temp.Count; i++)
+                for (int i = 0; i < keys.Count; i++)
                 {
-                    string key = temp[i];
+                    string key = keys[i];
                     if (bones.ContainsKey(key))
                     {
                         int j = 0, k = 0;
