@@ -497,7 +497,7 @@ namespace MotionIntegrator
                 using (ProgressDialog progress = new ProgressDialog())
                 {
                     VmdFile.SaveVmdFile(vmdSaveFileDialog.FileName, vmdData,
-                        (fillAllFrameCheckBox.Checked), progress);
+                        fillAllFrameCheckBox.Checked, progress);
                     progress.Hide();
                 }
 
